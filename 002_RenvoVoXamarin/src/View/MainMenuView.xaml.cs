@@ -1,0 +1,62 @@
+/*
+ * Both size hooks write a width-greater-than-height flag onto the ContentViewModel in
+ * BindingContext, so it sees the latest layout; back presses go to it first.
+ */
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RenvoVo.Xamarin.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MainMenuView : ContentPage
+    {
+
+        public MainMenuView()
+        {
+            InitializeComponent();
+        }
+
+        #region Override
+
+        /// <summary>
+        /// Sets the landscape orientation flag of the view model
+        /// </summary>
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            var viewModel = (ContentViewModel)BindingContext;
+
+            // Before the first layout, Width and Height are both -1, so this yields false until
+            // OnSizeAllocated runs.
+            viewModel.Landscape_Orientation = Width > Height;
+        }
+
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            // Here you're sure that width and height have been set.
+            var viewModel = BindingContext as ContentViewModel;
+            // The as-cast gives null for a missing or other-typed context, so the update is
+            // skipped.
+            if (viewModel != null)
+            {
+                viewModel.Landscape_Orientation = width > height;
+            }
+        }
+
+        /// <summary>
+        /// Lets the view model handle the back button
+        /// </summary>
+        /// <returns></returns>
+        protected override bool OnBackButtonPressed()
+        {
+            // A true result consumes the press; false or a null context falls through to the
+            // default handling.
+            if (((ContentViewModel)BindingContext)?.OnBackButtonPressed() ?? false) return true;
+            return base.OnBackButtonPressed();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Threading.Tasks;
+using RenvoVo.Xamarin.Interfaces;
+using Android;
+using Android.Content.PM;
+using Android.Runtime;
+using Plugin.Permissions.Abstractions;
+using Plugin.Permissions;
+using Android.OS;
+
+namespace RenvoVo.Xamarin.Droid
+{
+    /// <summary>
+    ///  class invocada por Permissions para saber si se tiene acceso a los permisos requeridos
+    /// </summary>
+    public class Permissions_Android : IPermissions
+    {
+        /// <summary>
+        /// Returns true only when phone-state access ends up granted. Any exception returns false
+        /// instead of reaching the caller.
+        /// </summary>
+        public async Task<bool> RequestPermissionPhone()
+        {
+            try
+            {
+                // On API 33 (Tiramisu) and above, the permission is checked and requested directly
+                // through the current activity rather than through the plugin.
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
+                {
+                    var activity = global::Xamarin.Essentials.Platform.CurrentActivity;
+                    string[] permissions = { Manifest.Permission.ReadPhoneState };
+                    if (activity.CheckSelfPermission(Manifest.Permission.ReadPhoneState) != Android.Content.PM.Permission.Granted)
+                    {
+                        // Request code 0 is shared by all three permission requests in this class.
+                        activity.RequestPermissions(permissions, 0); 
+                        if (activity.CheckSelfPermission(Manifest.Permission.ReadPhoneState) == Android.Content.PM.Permission.Granted)
+                        {
+                            return true;
+                        }
+                        return false;
+                    }
+                    return true;
+                }
+
+                // Below API 33 the plugin is used instead, and a request is made only when the
+                // current status is not Granted.
+                var status = await CrossPermissions.Current.CheckPermissionStatusAsync<PhonePermission>();
+                if (status != PermissionStatus.Granted)
+                {
+                    var status2 = await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Plugin.Permissions.Abstractions.Permission.Phone);
+                    var status3 = await CrossPermissions.Current.RequestPermissionAsync<PhonePermission>();
+                    // The request result replaces the checked status, so the final answer reflects
+                    // the user's choice.
+                    status = status3;
+                }
+                if (status == PermissionStatus.Granted)
+                {
+                    return true;
+                }
+                return false;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+
+        /// <summary>
+        /// Storage access asks for ReadMediaImages on API 33 and above, and for the plugin's
+        /// Storage permission below it. Any exception returns false.
+        /// </summary>
+        public async Task<bool> RequestPermissionStorage()
+        {
+            try
+            {
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
+                {
+                    var activity = global::Xamarin.Essentials.Platform.CurrentActivity;
+                    if (activity.CheckSelfPermission(Manifest.Permission.ReadMediaImages) != Android.Content.PM.Permission.Granted)
+                    {
+                        string[] permissions = { Manifest.Permission.ReadMediaImages };
+                        activity.RequestPermissions(permissions, 0);
+                        if (activity.CheckSelfPermission(Manifest.Permission.ReadMediaImages) == Android.Content.PM.Permission.Granted)
+                        {
+                            return true;
+                        }
+                        return false;
+                    }
+                    return true;
+                }
+                // As with the phone permission, the plugin prompts only when the status is not
+                // already Granted.
+                var status = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
+                if (status != PermissionStatus.Granted)
+                {
+                    var status2 = await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Plugin.Permissions.Abstractions.Permission.Storage);
+                    var status3 = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
+                    status = status3;
+                }
+                if (status == PermissionStatus.Granted)
+                {
+                    return true;
+                }
+                return false;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Camera access uses the same split at API 33 as phone and storage. Any exception returns
+        /// false.
+        /// </summary>
+        public async Task<bool> RequestPermissionCamera()
+        {
+            try
+            {
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
+                {
+                    var activity = global::Xamarin.Essentials.Platform.CurrentActivity;
+                    string[] permissions = { Manifest.Permission.Camera };
+                    if (activity.CheckSelfPermission(Manifest.Permission.Camera) != Android.Content.PM.Permission.Granted)
+                    {
+                        activity.RequestPermissions(permissions, 0);
+                        if (activity.CheckSelfPermission(Manifest.Permission.Camera) == Android.Content.PM.Permission.Granted)
+                        {
+                            return true;
+                        }
+                        return false;
+                    }
+                    return true;
+                }
+                var status = await CrossPermissions.Current.CheckPermissionStatusAsync<CameraPermission>();
+                if (status != PermissionStatus.Granted)
+                {
+                    var status2 = await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Plugin.Permissions.Abstractions.Permission.Camera);
+                    var status3 = await CrossPermissions.Current.RequestPermissionAsync<CameraPermission>();
+                    status = status3;
+                }
+                if (status == PermissionStatus.Granted)
+                {
+                    return true;
+                }
+                return false;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+    }
+}
