@@ -4,6 +4,11 @@
  */
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using RenvoVo.Models;
+using RenvoVo.Xamarin.Behaviors;
+using RenvoVo.Xamarin.Common;
+using RenvoVo.Xamarin.Services;
+using RenvoVo.Xamarin.ViewModels;
 
 namespace RenvoVo.Xamarin.View
 {

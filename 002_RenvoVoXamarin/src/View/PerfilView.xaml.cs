@@ -5,6 +5,10 @@
 using RenvoVo.Xamarin.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using RenvoVo.Xamarin.Services;
+using RenvoVo.Models.Request;
+using RenvoVo.Models.Response;
+using Xamarin.Essentials;
 
 namespace RenvoVo.Xamarin.View
 {
