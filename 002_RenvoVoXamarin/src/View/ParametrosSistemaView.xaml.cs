@@ -4,7 +4,8 @@
  * both. Each row comes from CreateParameterRow, and its numeric control comes from
  * CreateNumericUpDown or CreateNumericTextBox. Values, limits and enabled states are bindings
  * resolved against the view's binding context, and styles come through FindResource.
- */using RenvoVo.Xamarin.CustomView;
+ */
+using RenvoVo.Xamarin.CustomView;
 using RenvoVo.Xamarin.ExtensionMethods;
 using RenvoVo.Xamarin.ViewModel;
 using Syncfusion.SfNumericUpDown.XForms;
