@@ -8,3 +8,4 @@ namespace RenvoVo.Xamarin.Resources { internal static class NamespaceMarker { } 
 namespace RenvoVo.Xamarin.Features.ShipPositions { internal static class NamespaceMarker { } }
 namespace RenvoVo.Xamarin.Common { internal static class NamespaceMarker { } }
 namespace RenvoVo.Xamarin.CustomView { internal static class NamespaceMarker { } }
+namespace RenvoVo.Xamarin.ExtensionMethods { internal static class NamespaceMarker { } }

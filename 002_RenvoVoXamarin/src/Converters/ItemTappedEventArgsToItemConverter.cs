@@ -1,6 +1,7 @@
 /*
- * Maps a value to the data item behind it: a Cell yields its BindingContext, any other value
- * yields null, and converting back always yields null.
+ * Maps a value to the data item behind it: a Cell yields its BindingContext, tap event arguments
+ * of a list or grid yield the tapped item, any other value yields null, and converting back always
+ * yields null.
  */
 using System;
 using RenvoVo.Models;
@@ -17,8 +18,11 @@ namespace RenvoVo.Xamarin.Converters
             {
                 return cell.BindingContext;
             }
+            if (value is GridTappedEventArgs gridTapped) return gridTapped.RowData;
+            if (value is Syncfusion.ListView.XForms.ItemTappedEventArgs listTapped) return listTapped.ItemData;
+            if (value is ItemTappedEventArgs itemTapped) return itemTapped.Item;
 
-            // Any input that is not a Cell, including null, gives null.
+            // Any other input, including null, gives null.
             return null;
         }
 

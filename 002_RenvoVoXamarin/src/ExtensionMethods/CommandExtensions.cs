@@ -4,7 +4,7 @@
 using System.Windows.Input;
 using Xamarin.Forms;
 
-namespace RenvoVo.Xamarin.ExtensionMethods
+namespace RenvoVo.Xamarin.Services
 {
     public static class CommandExtensions
     {

@@ -397,13 +397,13 @@ namespace RenvoVo.Xamarin.View
 			avisoTrigger.Setters.Add(new Setter { Property = Grid.RowProperty, Value = 2 });
 			avisoTrigger.Setters.Add(new Setter { Property = Grid.ColumnProperty, Value = 1 });
 			avisoTrigger.Setters.Add(new Setter { Property = Grid.ColumnSpanProperty, Value = 1 });
-			avisoTrigger.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(15, 0) });
+			avisoTrigger.Setters.Add(new Setter { Property = global::Xamarin.Forms.View.MarginProperty, Value = new Thickness(15, 0) });
 			var avisoStyle = new Style(typeof(StackLayout));
 			avisoStyle.Triggers.Add(avisoTrigger);
 			avisoStyle.Setters.Add(new Setter { Property = Grid.RowProperty, Value = 2 });
 			avisoStyle.Setters.Add(new Setter { Property = Grid.ColumnProperty, Value = 0 });
 			avisoStyle.Setters.Add(new Setter { Property = Grid.ColumnSpanProperty, Value = 2 });
-			avisoStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(8, 0) });
+			avisoStyle.Setters.Add(new Setter { Property = global::Xamarin.Forms.View.MarginProperty, Value = new Thickness(8, 0) });
 			avisoStack.Style = avisoStyle;
 
 			var avisoGrid = new Grid

@@ -126,6 +126,23 @@ namespace RenvoVo.Xamarin.ViewModel
         }
 
         /// <summary>
+        /// After a day or night cell is edited the caption asks for confirmation only while at
+        /// least one shift is chosen.
+        /// </summary>
+        public void ValidateFechaSelection()
+        {
+            FechasText = ListaFechasChofer.Any(f => f.Dia || f.Noche) ? "Confirmar" : "Aceptar";
+        }
+
+        /// <summary>
+        /// Keeps the pending dates response in step with the edited rows.
+        /// </summary>
+        public void ChangeNotificationDate()
+        {
+            ResultChofer.Fechas = ListaFechasChofer.ToList();
+        }
+
+        /// <summary>
         /// Back-key variant of closing the dates popup: it only hides the popup and chains in
         /// read-all mode, without posting any edited dates.
         /// </summary>
