@@ -43,6 +43,7 @@ namespace RenvoVo.Xamarin.View {
         public EventosView()
         {
             InitializeComponent();
+            listEventos.ItemTemplate = CreateEventoTemplate();
         }
 
         private DataTemplate CreateEventoTemplate()
