@@ -17,6 +17,7 @@ namespace RenvoVo.Xamarin.View
         public MainMenuView()
         {
             InitializeComponent();
+            rotatorAvisos.ItemTemplate = CreateContenidoTemplate();
         }
 
         #region Override

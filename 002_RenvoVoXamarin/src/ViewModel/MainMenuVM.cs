@@ -507,6 +507,23 @@ namespace RenvoVo.Xamarin.ViewModel
         }));
 
         /// <summary>
+        /// The skills and requisitions parameters are pages of their own, pushed over the menu.
+        /// </summary>
+        public ICommand ParametrosHabilidadCommand => new Command(async () =>
+        {
+            var viewModel = new ParametrosHabilidadViewModel();
+            await Application.Current.MainPage.Navigation.PushAsync(new ParametrosHabilidadView { BindingContext = viewModel });
+            viewModel.Inicializar();
+        });
+
+        public ICommand ParametrosRequiCommand => new Command(async () =>
+        {
+            var viewModel = new ParametrosRequiViewModel();
+            await Application.Current.MainPage.Navigation.PushAsync(new ParametrosRequiView { BindingContext = viewModel });
+            viewModel.Inicializar();
+        });
+
+        /// <summary>
         /// Resets the view, checks the stored keys, and fetches the menu with the access key. It
         /// then either sets the visibility flags and loads the notices, or shows the access view.
         /// Any exception leaves the refresh button visible.

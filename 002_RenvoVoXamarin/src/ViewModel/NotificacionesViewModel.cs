@@ -309,11 +309,11 @@ namespace RenvoVo.Xamarin.ViewModel
         );
 
         /// <summary>
-        /// Opens Hyperlink_Url with the system launcher; it can run only when a message is selected
+        /// Opens Hyperlink_Url in the in-app browser; it can run only when a message is selected
         /// and its Hyperlink flag is true.
         /// </summary>
         public ICommand TapNotificationCommand => _tapNotificationCommand ?? (_tapNotificationCommand = new Command(async () => {
-            await Launcher.OpenAsync(NotificacionSelected.Hyperlink_Url);
+            await Application.Current.MainPage.Navigation.PushModalAsync(new View.NavegadorView { BindingContext = new ViewModel.NavegadorViewModel(NotificacionSelected.Hyperlink_Url) });
         }, () => NotificacionSelected != null &&NotificacionSelected.Hyperlink));
 
         /// <summary>

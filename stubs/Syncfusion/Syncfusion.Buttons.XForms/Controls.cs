@@ -14,6 +14,7 @@ namespace Syncfusion.XForms.Buttons
 
     public enum VisualType { Default, Cupertino, Material, Fluent }
     public class OnState { }
+    public class OffState { }
     public class SwitchSettings : BindableObject { }
 
     public class DefaultSwitchSettings<T> : SwitchSettings

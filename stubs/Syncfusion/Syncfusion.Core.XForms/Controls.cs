@@ -24,6 +24,7 @@ namespace Syncfusion.XForms.TextInputLayout
     public class LabelStyle : BindableObject
     {
         public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(double), typeof(LabelStyle), 0d);
+        [TypeConverter(typeof(FontSizeConverter))]
         public double FontSize { get => (double)GetValue(FontSizeProperty); set => SetValue(FontSizeProperty, value); }
     }
 
