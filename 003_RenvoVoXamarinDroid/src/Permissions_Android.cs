@@ -8,6 +8,8 @@ using Plugin.Permissions.Abstractions;
 using Plugin.Permissions;
 using Android.OS;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RenvoVo.Xamarin.Droid.Permissions_Android))]
+
 namespace RenvoVo.Xamarin.Droid
 {
     /// <summary>
