@@ -99,6 +99,8 @@ namespace RenvoVo.Xamarin.ViewModel
         ICommand _configuracionReglasCommand;
         ICommand _notificacionCommand;
         ICommand _eventosCommand;
+        ICommand _parametrosHabilidadCommand;
+        ICommand _parametrosRequiCommand;
 
         /// <summary>
         /// Raised by ShowPopUpNotificaciones and cleared by AbrirNotificacionesCommand.
@@ -509,19 +511,19 @@ namespace RenvoVo.Xamarin.ViewModel
         /// <summary>
         /// The skills and requisitions parameters are pages of their own, pushed over the menu.
         /// </summary>
-        public ICommand ParametrosHabilidadCommand => new Command(async () =>
+        public ICommand ParametrosHabilidadCommand => _parametrosHabilidadCommand ?? (_parametrosHabilidadCommand = new Command(async () =>
         {
             var viewModel = new ParametrosHabilidadViewModel();
             await Application.Current.MainPage.Navigation.PushAsync(new ParametrosHabilidadView { BindingContext = viewModel });
             viewModel.Inicializar();
-        });
+        }));
 
-        public ICommand ParametrosRequiCommand => new Command(async () =>
+        public ICommand ParametrosRequiCommand => _parametrosRequiCommand ?? (_parametrosRequiCommand = new Command(async () =>
         {
             var viewModel = new ParametrosRequiViewModel();
             await Application.Current.MainPage.Navigation.PushAsync(new ParametrosRequiView { BindingContext = viewModel });
             viewModel.Inicializar();
-        });
+        }));
 
         /// <summary>
         /// Resets the view, checks the stored keys, and fetches the menu with the access key. It
