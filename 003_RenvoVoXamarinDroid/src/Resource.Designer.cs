@@ -10,6 +10,27 @@ namespace RenvoVo.Xamarin.Droid
 			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 		}
 		
+		public partial class Layout {
+			public const int Tabbar = 2130903040;
+			public const int Toolbar = 2130903041;
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
+		public partial class Mipmap {
+			public const int icon = 2130968576;
+			static Mipmap() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Mipmap() {
+			}
+		}
+		
 		public partial class Style {
 			static Style() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
