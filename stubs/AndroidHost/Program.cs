@@ -174,10 +174,14 @@ namespace AndroidHost
             {
                 case Label label: Print(label.Text ?? label.FormattedText?.ToString(), depth); return;
                 case Entry entry:
-                    Add($"entry \"{entry.Placeholder}\": {(entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? "***" : entry.Text)}", entry.Placeholder,
+                    var hint = string.IsNullOrEmpty(entry.Placeholder) ? entry.Parent?.GetType().GetProperty("Hint")?.GetValue(entry.Parent) as string : entry.Placeholder;
+                    Add($"entry \"{hint}\": {(entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? "***" : entry.Text)}", hint,
                         text => { entry.Text = text; entry.SendCompleted(); }, depth);
                     return;
-                case Button button: Add($"({button.Text}){(button.IsEnabled ? "" : " disabled")}", button.Text, _ => button.SendClicked(), depth); return;
+                case Button button:
+                    var caption = string.IsNullOrEmpty(button.Text) && button.GetType().GetProperty("Content")?.GetValue(button) is Element content ? Describe(content) : button.Text;
+                    Add($"({caption}){(button.IsEnabled ? "" : " disabled")}", caption, _ => button.SendClicked(), depth);
+                    return;
                 case Switch toggle: Add($"switch {(toggle.IsToggled ? "on" : "off")}", "switch", _ => toggle.IsToggled = !toggle.IsToggled, depth); return;
                 case Picker picker:
                     var items = picker.ItemsSource?.Cast<object>().Select(picker.ItemDisplayBinding == null ? (o => o?.ToString()) : (Func<object, string>)(o => Display(picker, o))).ToList() ?? picker.Items.ToList();
@@ -214,6 +218,7 @@ namespace AndroidHost
         {
             Label label => label.Text,
             ViewCell cell => Describe(cell.View),
+            Button button => button.Text,
             TextCell cell => cell.Text,
             _ => ((IElementController)element).LogicalChildren.Select(Describe).FirstOrDefault(t => !string.IsNullOrWhiteSpace(t)),
         };

@@ -77,7 +77,7 @@ namespace Xamarin.Forms
             while (queue.TryTake(out var item, quietMilliseconds))
             {
                 try { item.Callback(item.State); }
-                catch (Exception ex) { Console.WriteLine($"[crash] {ex.GetType().Name}: {ex.Message}"); }
+                catch (Exception ex) { Console.WriteLine($"[crash] {ex.GetType().Name}: {ex.Message}"); Console.Error.WriteLine(ex); }
             }
         }
     }

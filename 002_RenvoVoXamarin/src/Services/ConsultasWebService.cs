@@ -54,7 +54,7 @@ namespace RenvoVo.Xamarin.Services
         private static string Q(object value) => Uri.EscapeDataString(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
 
         public Task<ResponseClient> Activar(int nip, string llave) =>
-            Send<DatosAcceso>(HttpMethod.Post, "api/activar", new ParamActivacionToken { NIP = nip.ToString(), LlaveActivacion = llave, VersionApp = global::Xamarin.Essentials.AppInfo.VersionString });
+            Send<DatosAcceso>(HttpMethod.Post, "api/activar", new ParamActivacionToken { NIP = nip.ToString(), LlaveActivacion = llave, VersionApp = typeof(ConsultasWebService).Assembly.GetName().Version.ToString(2) });
 
         public Task<ResponseClient> GetMenu(string accessKey) => Send<List<MenuModel>>(HttpMethod.Get, $"api/menu?llave={Q(accessKey)}");
 
