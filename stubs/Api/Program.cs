@@ -12,6 +12,9 @@ var json = new JsonSerializerOptions { PropertyNamingPolicy = null, PropertyName
 var dataFile = Environment.GetEnvironmentVariable("RENVOVO_API_DATA") ?? Path.Combine(AppContext.BaseDirectory, "data.json");
 var db = JsonSerializer.Deserialize<Store>(File.ReadAllText(dataFile), json);
 var gate = new object();
+// Setting a rule's or a skill's value from the seed marks it edited; the stored copy starts clean.
+db.Reglas.ForEach(r => r.Editado = false);
+db.Habilidades.ForEach(h => h.Editado = false);
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Logging.SetMinimumLevel(LogLevel.Warning);
@@ -157,8 +160,9 @@ app.MapPost("/api/reglas", (List<ConfigReglaNombramiento> reglas) => Locked(() =
     {
         var guardada = db.Reglas.FirstOrDefault(x => x.IdRegla == r.IdRegla);
         if (guardada == null) return Fail($"La regla {r.IdRegla} no existe.");
-        guardada.DescripcionRegla = r.DescripcionRegla;
+        guardada.EsRestrictiva = r.EsRestrictiva;
         guardada.Usuario = r.Usuario;
+        guardada.Editado = false;
     }
     return Ok("");
 }));
@@ -167,7 +171,7 @@ app.MapGet("/api/habilidades", (string nip) => Locked(() =>
 {
     var empleado = ByNip(nip);
     if (empleado == null) return Fail("Empleado no encontrado.");
-    return Ok(db.Habilidades.Select(h => new ResultadoDomingosCont { IdHabilidad = h.IdHabilidad, DescrHabilidad = h.DescrHabilidad, Editado = h.Editado, Is_Admin = empleado.Admin, Is_Nomb = empleado.Nombramientos, NIP = nip }).ToList());
+    return Ok(db.Habilidades.Select(h => new ResultadoDomingosCont { IdHabilidad = h.IdHabilidad, DescrHabilidad = h.DescrHabilidad, MaxDomingos = h.MaxDomingos, Editado = false, Is_Admin = empleado.Admin, Is_Nomb = empleado.Nombramientos, NIP = nip }).ToList());
 }));
 
 app.MapPost("/api/habilidades", (List<ResultadoDomingosCont> habilidades) => Locked(() =>
@@ -177,7 +181,8 @@ app.MapPost("/api/habilidades", (List<ResultadoDomingosCont> habilidades) => Loc
         var empleado = ByNip(h.NIP);
         if (empleado == null || !(empleado.Admin || empleado.Nombramientos)) return Fail("No tienes permiso para editar las habilidades.");
         var guardada = db.Habilidades.FirstOrDefault(x => x.IdHabilidad == h.IdHabilidad);
-        if (guardada != null) guardada.Editado = h.Editado;
+        if (guardada == null) return Fail($"La habilidad {h.IdHabilidad} no existe.");
+        guardada.MaxDomingos = h.MaxDomingos;
     }
     return Ok("");
 }));
