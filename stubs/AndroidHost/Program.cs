@@ -40,7 +40,12 @@ namespace AndroidHost
                 Show();
                 Console.Write("> ");
                 var line = Console.ReadLine();
-                if (line == null || line.Trim() == "quit") return 0;
+                if (line == null || line.Trim() == "quit")
+                {
+                    HeadlessPlatform.Loop.Post(_ => activity.Stop(), null);
+                    HeadlessPlatform.Loop.RunUntilIdle(quiet);
+                    return 0;
+                }
                 try { Run(line.Trim(), messaging); }
                 catch (Exception ex) { Console.WriteLine($"[host] {ex.Message}"); }
             }

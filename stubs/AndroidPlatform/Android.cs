@@ -185,10 +185,14 @@ namespace Android.App
             OnStart();
         }
 
+        /// <summary>Leaves the activity as the user does when closing the app: OnStop.</summary>
+        public void Stop() => OnStop();
+
         internal void DeliverNewIntent(Intent intent) => OnNewIntent(intent);
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
+        protected virtual void OnStop() { }
         protected virtual void OnNewIntent(Intent intent) { Intent = intent; }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
     }

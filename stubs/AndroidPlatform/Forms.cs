@@ -174,5 +174,11 @@ namespace Xamarin.Forms.Platform.Android
             base.OnStart();
             application?.SendStart();
         }
+
+        protected override void OnStop()
+        {
+            base.OnStop();
+            application?.SendSleep();
+        }
     }
 }
