@@ -172,6 +172,7 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnStart()
         {
             base.OnStart();
+            if (application?.MainPage != null) application.MainPage.IsPlatformEnabled = true;
             application?.SendStart();
         }
 
