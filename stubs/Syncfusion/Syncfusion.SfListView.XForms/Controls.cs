@@ -34,7 +34,9 @@ namespace Syncfusion.ListView.XForms
 
         private static View Make(DataTemplate template)
         {
-            var content = template?.CreateContent();
+            object content;
+            try { content = template?.CreateContent(); }
+            catch (InvalidOperationException) { content = null; } // an empty <DataTemplate/> in XAML has no loader and shows nothing
             return content as View ?? (content as ViewCell)?.View;
         }
 
