@@ -239,7 +239,7 @@ app.MapPost("/api/parametros", (ParametrosSistemaNombramientos p) => Locked(() =
     p.Permiso_Editar_Captura_Requis = db.Parametros.Permiso_Editar_Captura_Requis; p.Permiso_Editar_Libera_Turnos = db.Parametros.Permiso_Editar_Libera_Turnos;
     p.Permiso_Editar_Hr_Nom_Proceso = db.Parametros.Permiso_Editar_Hr_Nom_Proceso;
     db.Parametros = p;
-    return Ok("");
+    return Ok("Parámetros guardados.");
 }));
 
 app.MapGet("/api/eventos", (int empleado) => Locked(() => ByNum(empleado) == null ? Fail("Empleado no encontrado.") : Ok(db.Eventos)));
