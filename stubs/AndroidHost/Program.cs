@@ -189,12 +189,18 @@ namespace AndroidHost
                     return;
                 case Switch toggle: Add($"switch {(toggle.IsToggled ? "on" : "off")}", "switch", _ => toggle.IsToggled = !toggle.IsToggled, depth); return;
                 case Picker picker:
-                    var items = picker.ItemsSource?.Cast<object>().Select(picker.ItemDisplayBinding == null ? (o => o?.ToString()) : (Func<object, string>)(o => Display(picker, o))).ToList() ?? picker.Items.ToList();
+                    var items = picker.Items.ToList(); // the picker fills these from ItemsSource through ItemDisplayBinding
                     Add($"picker {picker.Title}: {(picker.SelectedIndex >= 0 && picker.SelectedIndex < items.Count ? items[picker.SelectedIndex] : "")} <{string.Join("|", items)}>", picker.Title,
                         text => picker.SelectedIndex = items.FindIndex(i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase)), depth);
                     return;
                 case ActivityIndicator busy: if (busy.IsRunning) Print("(loading…)", depth); return;
                 case WebView web: Print($"web: {(web.Source as UrlWebViewSource)?.Url}", depth); return;
+                case TableView table:
+                    foreach (var section in table.Root)
+                        foreach (var cell in section)
+                            if (cell is ViewCell viewCell) Walk(viewCell.View, depth);
+                            else if (cell is TextCell textCell) Print($"{textCell.Text} {textCell.Detail}", depth);
+                    return;
                 case ListView list:
                     var cells = list.TemplatedItems;
                     for (int i = 0; i < cells.Count; i++)
@@ -209,13 +215,6 @@ namespace AndroidHost
             }
             foreach (var child in ((IElementController)element).LogicalChildren)
                 Walk(child, depth);
-        }
-
-        static string Display(Picker picker, object item)
-        {
-            var probe = new Label { BindingContext = item };
-            probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
-            return probe.Text;
         }
 
         /// <summary>The first text inside an element, to find it by.</summary>

@@ -207,7 +207,7 @@ app.MapPost("/api/requisiciones/{requi}", (decimal requi, bool ivr, bool salida,
     if (empleado == null || !(empleado.Admin || empleado.Nombramientos)) return Fail("No tienes permiso para editar la requisición.");
     r.IVR_DISABLE = ivr; r.CDA_OUT_PERMIT = salida; r.JORNADA_LARGA = jornadaLarga;
     db.HorasSalida[requi] = hrsSalida;
-    return Ok("");
+    return Ok("OK");
 }));
 
 app.MapGet("/api/perfil", (int empleado) => Locked(() =>
