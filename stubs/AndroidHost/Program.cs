@@ -193,6 +193,7 @@ namespace AndroidHost
                     Add($"picker {picker.Title}: {(picker.SelectedIndex >= 0 && picker.SelectedIndex < items.Count ? items[picker.SelectedIndex] : "")} <{string.Join("|", items)}>", picker.Title,
                         text => picker.SelectedIndex = items.FindIndex(i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase)), depth);
                     return;
+                case Image image: Print($"image {Describe(image)}", depth); return;
                 case ActivityIndicator busy: if (busy.IsRunning) Print("(loading…)", depth); return;
                 case WebView web: Print($"web: {(web.Source as UrlWebViewSource)?.Url}", depth); return;
                 case TableView table:
@@ -224,6 +225,7 @@ namespace AndroidHost
             ViewCell cell => Describe(cell.View),
             Button button => button.Text,
             TextCell cell => cell.Text,
+            Image image => (image.Source as FileImageSource)?.File,
             _ => ((IElementController)element).LogicalChildren.Select(Describe).FirstOrDefault(t => !string.IsNullOrWhiteSpace(t)),
         };
 
