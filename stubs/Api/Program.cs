@@ -60,7 +60,8 @@ app.MapPost("/api/notificaciones/token", (ParamActivacionToken p) => Locked(() =
 }));
 
 app.MapGet("/api/notificaciones", (int empleado) => Locked(() =>
-    Ok(db.Notificaciones.Where(n => n.Num_Empleado == empleado).OrderByDescending(n => n.FechaHora_Envio).ToList())));
+    Ok(db.Notificaciones.Where(n => n.Num_Empleado == empleado).OrderByDescending(n => n.FechaHora_Envio)
+        .Select(n => { n.Visto = n.Id_Estatus >= 3; return n; }).ToList()))); // read (LEI) means seen
 
 IResult Marcar(decimal id, int empleado, int estatus, string clave, string descr) => Locked(() =>
 {
