@@ -32,6 +32,21 @@ namespace RenvoVo.Tests
         }
 
         [Fact]
+        public void ActivationWithAnotherEmployeesNipIsRefusedAndStoresNothing()
+        {
+            var properties = global::Xamarin.Forms.Application.Current.Properties;
+            var acceso = new AccesarViewModel { LlaveAcceso = "RV-ANA-2026", NIP = "5678" };
+            app.Execute(acceso.AccesarCommand);
+            Assert.Contains("No es posible accesar: El NIP no corresponde a la llave de activación.", app.Alerts());
+            Assert.False(properties.ContainsKey("NIP"));
+
+            acceso.NIP = "1234"; // signs the shared app back in for the other tests
+            app.Execute(acceso.AccesarCommand);
+            app.Execute(acceso.OkCommand);
+            Assert.Equal("1001", properties["NumEmpleado"]);
+        }
+
+        [Fact]
         public void NombramientoQueryShowsTheNextShift()
         {
             var vm = app.Open<ConsultaNombramientoViewModel>(Menu.NombramientoCommand);
