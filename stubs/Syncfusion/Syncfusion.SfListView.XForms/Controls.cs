@@ -36,7 +36,7 @@ namespace Syncfusion.ListView.XForms
         {
             object content;
             try { content = template?.CreateContent(); }
-            catch (InvalidOperationException) { content = null; } // an empty <DataTemplate/> in XAML has no loader and shows nothing
+            catch (InvalidOperationException e) when (e.Message == "LoadTemplate should not be null") { content = null; } // an empty <DataTemplate/> in XAML has no loader and shows nothing
             return content as View ?? (content as ViewCell)?.View;
         }
 
