@@ -10,6 +10,13 @@ namespace Syncfusion.XForms.Buttons
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(SfButton), null,
             propertyChanged: (b, o, n) => { if (n is Element e) e.Parent = (Element)b; });
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
+
+        /// <summary>The content binds to the button's context, as a child view does.</summary>
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (Content != null) SetInheritedBindingContext(Content, BindingContext);
+        }
     }
 
     public enum VisualType { Default, Cupertino, Material, Fluent }

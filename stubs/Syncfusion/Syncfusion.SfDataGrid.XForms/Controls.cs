@@ -1,9 +1,11 @@
 // Stand-in for Syncfusion.SfDataGrid.XForms and its PDF export: a stack holding a header row and
-// one row per item, each cell made from its column (template, formatted text or switch). Tapping a
+// one row per item, each cell made from its column (template, formatted text or switch), rebuilt
+// when the items or their collection change. Tapping a
 // row raises GridTapped; toggling an editable switch cell raises CurrentCellEndEdit.
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using Syncfusion.Pdf;
 using Xamarin.Forms;
@@ -90,7 +92,7 @@ namespace Syncfusion.SfDataGrid.XForms
     public class SfDataGrid : StackLayout
     {
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(SfDataGrid), null,
-            propertyChanged: (b, o, n) => ((SfDataGrid)b).Fill());
+            propertyChanged: (b, o, n) => ((SfDataGrid)b).Follow(o, n));
         public static readonly BindableProperty AllowEditingProperty = BindableProperty.Create(nameof(AllowEditing), typeof(bool), typeof(SfDataGrid), false,
             propertyChanged: (b, o, n) => ((SfDataGrid)b).Fill());
 
@@ -120,6 +122,16 @@ namespace Syncfusion.SfDataGrid.XForms
         public void ScrollToColumnIndex(int columnIndex, bool canAnimate, ScrollToPosition position) { }
 
         internal void EndEdit(object item, GridColumn column) => CurrentCellEndEdit?.Invoke(this, new GridCurrentCellEndEditEventArgs { RowData = item, Column = column });
+
+        /// <summary>Rows follow the bound collection's changes, as the real grid's do.</summary>
+        private void Follow(object oldSource, object newSource)
+        {
+            if (oldSource is INotifyCollectionChanged oldItems) oldItems.CollectionChanged -= OnItemsChanged;
+            if (newSource is INotifyCollectionChanged newItems) newItems.CollectionChanged += OnItemsChanged;
+            Fill();
+        }
+
+        private void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e) => Fill();
 
         private static Grid Row(int cells)
         {
