@@ -48,7 +48,7 @@ namespace Android.OS
     {
         public static class VERSION
         {
-            public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.UpsideDownCake;
+            public static BuildVersionCodes SdkInt { get; } = BuildVersionCodes.UpsideDownCake;
         }
     }
 
@@ -59,7 +59,6 @@ namespace Android.OS
         public bool ContainsKey(string key) => values.ContainsKey(key);
         public string GetString(string key) => values.TryGetValue(key, out var value) ? value : null;
         public void PutString(string key, string value) => values[key] = value;
-        public ICollection<string> KeySet() => values.Keys;
     }
 }
 
@@ -90,13 +89,18 @@ namespace Android.Content
 
     public class Intent
     {
+        public const string ActionView = "android.intent.action.VIEW";
+
         public Intent(Context context, Type type) { Component = type; }
+        public Intent(string action, string data) { Action = action; Data = data; }
 
         public Type Component { get; }
-        public ActivityFlags Flags { get; private set; }
+        public string Action { get; }
+        public string Data { get; }
         public Bundle Extras { get; private set; }
 
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        /// <summary>A running activity of the intent's type always gets it (see PendingIntent.Send).</summary>
+        public Intent SetFlags(ActivityFlags flags) => this;
 
         public Intent PutExtra(string name, string value)
         {
@@ -190,6 +194,9 @@ namespace Android.App
 
         internal void DeliverNewIntent(Intent intent) => OnNewIntent(intent);
 
+        /// <summary>An intent for another app: the host has one viewer, which shows what it opens.</summary>
+        public void StartActivity(Intent intent) => Console.WriteLine($"[viewer] opened {intent.Data}");
+
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
         protected virtual void OnStop() { }
@@ -201,9 +208,7 @@ namespace Android.App
 
     public class NotificationChannel
     {
-        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; }
-        public string Id { get; }
-        public string Name { get; }
+        public NotificationChannel(string id, string name, NotificationImportance importance) { }
     }
 
     public class Notification
@@ -240,9 +245,7 @@ namespace Android.App
         internal static readonly NotificationManager Instance = new NotificationManager();
         readonly List<StatusBarNotification> active = new List<StatusBarNotification>();
 
-        public List<NotificationChannel> Channels { get; } = new List<NotificationChannel>();
-
-        public void CreateNotificationChannel(NotificationChannel channel) => Channels.Add(channel);
+        public void CreateNotificationChannel(NotificationChannel channel) { }
 
         public void Notify(int id, Notification notification)
         {
@@ -300,14 +303,13 @@ namespace Android.Views
 
     public class Window
     {
-        public SoftInput SoftInputMode { get; private set; }
-        public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+        public void SetSoftInputMode(SoftInput mode) { }
     }
 
     public class ViewTreeObserver
     {
-        public event EventHandler GlobalLayout;
-        public void DispatchGlobalLayout() => GlobalLayout?.Invoke(this, EventArgs.Empty);
+        /// <summary>No keyboard shows on the host, so the layout never changes.</summary>
+        public event EventHandler GlobalLayout { add { } remove { } }
     }
 
     public class ViewGroup : View
@@ -318,11 +320,10 @@ namespace Android.Views
         }
     }
 
-    /// <summary>A view filling a fixed screen; the visible frame shrinks by the keyboard height while it shows.</summary>
+    /// <summary>A view filling a fixed screen, all of it visible.</summary>
     public class View
     {
         public const int ScreenHeight = 1920;
-        public static int KeyboardHeight { get; set; }
 
         readonly List<View> children = new List<View>();
 
@@ -338,7 +339,7 @@ namespace Android.Views
         public void GetWindowVisibleDisplayFrame(Android.Graphics.Rect outRect)
         {
             outRect.Top = 0;
-            outRect.Bottom = ScreenHeight - KeyboardHeight;
+            outRect.Bottom = ScreenHeight;
         }
     }
 }

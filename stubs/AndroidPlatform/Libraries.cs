@@ -1,7 +1,7 @@
 /*
  * Stand-ins for the Android libraries the head calls: AndroidX notification builder, Firebase
  * messaging, Google Play services availability, Plugin.CurrentActivity, Plugin.Permissions,
- * Plugin.FirebasePushNotification and Essentials' Platform. Called members only.
+ * Plugin.FirebasePushNotification. Called members only.
  */
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -33,11 +33,7 @@ namespace Firebase.Messaging
 {
     public class RemoteMessage
     {
-        public class Notification
-        {
-            public string Title { get; set; }
-            public string Body { get; set; }
-        }
+        public class Notification { }
 
         public RemoteMessage(string messageId, IDictionary<string, string> data) { MessageId = messageId; Data = data; }
 
@@ -97,11 +93,12 @@ namespace Plugin.FirebasePushNotification
 namespace Plugin.Permissions.Abstractions
 {
     public enum Permission { Camera, Phone, Storage }
-    public enum PermissionStatus { Denied, Granted, Unknown }
+    public enum PermissionStatus { Denied, Granted }
 }
 
 namespace Plugin.Permissions
 {
+    using Plugin.CurrentActivity;
     using Plugin.Permissions.Abstractions;
 
     public abstract class BasePermission
@@ -123,7 +120,7 @@ namespace Plugin.Permissions
         int nextCode = 100;
 
         static PermissionStatus StatusOf(string name) =>
-            Xamarin.Essentials.Platform.CurrentActivity.CheckSelfPermission(name) == Android.Content.PM.Permission.Granted
+            CrossCurrentActivity.Current.Activity.CheckSelfPermission(name) == Android.Content.PM.Permission.Granted
                 ? PermissionStatus.Granted : PermissionStatus.Denied;
 
         public Task<PermissionStatus> CheckPermissionStatusAsync<T>() where T : BasePermission, new() =>
@@ -135,7 +132,7 @@ namespace Plugin.Permissions
         {
             var source = new TaskCompletionSource<PermissionStatus>();
             pending[nextCode] = source;
-            Xamarin.Essentials.Platform.CurrentActivity.RequestPermissions(new[] { new T().AndroidName }, nextCode++);
+            CrossCurrentActivity.Current.Activity.RequestPermissions(new[] { new T().AndroidName }, nextCode++);
             return source.Task;
         }
 
@@ -150,18 +147,5 @@ namespace Plugin.Permissions
     public static class CrossPermissions
     {
         public static PermissionsImplementation Current => PermissionsImplementation.Current;
-    }
-}
-
-namespace Xamarin.Essentials
-{
-    /// <summary>The Android part of Essentials' Platform that the head calls.</summary>
-    public static class Platform
-    {
-        public static Activity CurrentActivity { get; private set; }
-
-        public static void Init(Activity activity, Bundle bundle) => CurrentActivity = activity;
-
-        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
     }
 }
