@@ -1,7 +1,9 @@
 /*
  * Stand-in for the employees' backend (see Api.csproj). Every answer is
- * {"Mensaje": "Ok" or the reason it failed, "Response": the data}. The store starts from data.json
- * (or the file named by RENVOVO_API_DATA) and keeps what the app posts until the server stops.
+ * {"Mensaje": "Ok" or the reason it failed, "Response": the data}; as the screens read it, a lookup
+ * that finds nothing is an empty record and a refused save is "Ok" with the reason as its text. The
+ * store starts from data.json (or the file named by RENVOVO_API_DATA) and keeps what the app posts
+ * until the server stops.
  */
 using System.Text;
 using System.Text.Json;
@@ -141,26 +143,23 @@ app.MapPost("/api/prestamos/{id}/correo", (decimal id, string correo) => Locked(
     return Ok("");
 }));
 
+// An unknown plate or container is an empty record.
 app.MapGet("/api/aduana/cargasuelta", (string placa) => Locked(() =>
-{
-    var r = db.CargaSuelta.FirstOrDefault(c => string.Equals(c.PLACAS, placa?.Trim(), StringComparison.OrdinalIgnoreCase));
-    return r == null ? Fail($"No se encontró información de la placa {placa}.") : Ok(r);
-}));
+    Ok(db.CargaSuelta.FirstOrDefault(c => string.Equals(c.PLACAS, placa?.Trim(), StringComparison.OrdinalIgnoreCase)) ?? new ResultadoCargaSuelta())));
 
 app.MapGet("/api/aduana/contenedor", (string numero) => Locked(() =>
-{
-    var r = db.Contenedores.FirstOrDefault(c => string.Equals(c.CONTENEDOR, numero?.Trim(), StringComparison.OrdinalIgnoreCase));
-    return r == null ? Fail($"No se encontró información del contenedor {numero}.") : Ok(r);
-}));
+    Ok(db.Contenedores.FirstOrDefault(c => string.Equals(c.CONTENEDOR, numero?.Trim(), StringComparison.OrdinalIgnoreCase)) ?? new ResultadoContenedor())));
 
 app.MapGet("/api/reglas", (int empleado) => Locked(() => ByNum(empleado) == null ? Fail("Empleado no encontrado.") : Ok(db.Reglas)));
 
+// A refused save stores nothing.
 app.MapPost("/api/reglas", (List<ConfigReglaNombramiento> reglas) => Locked(() =>
 {
+    var desconocida = reglas.FirstOrDefault(r => r.Editado && db.Reglas.All(x => x.IdRegla != r.IdRegla));
+    if (desconocida != null) return Ok($"La regla {desconocida.IdRegla} no existe.");
     foreach (var r in reglas.Where(r => r.Editado))
     {
-        var guardada = db.Reglas.FirstOrDefault(x => x.IdRegla == r.IdRegla);
-        if (guardada == null) return Fail($"La regla {r.IdRegla} no existe.");
+        var guardada = db.Reglas.First(x => x.IdRegla == r.IdRegla);
         guardada.EsRestrictiva = r.EsRestrictiva;
         guardada.Usuario = r.Usuario;
         guardada.Editado = false;
@@ -180,11 +179,10 @@ app.MapPost("/api/habilidades", (List<ResultadoDomingosCont> habilidades) => Loc
     foreach (var h in habilidades)
     {
         var empleado = ByNip(h.NIP);
-        if (empleado == null || !(empleado.Admin || empleado.Nombramientos)) return Fail("No tienes permiso para editar las habilidades.");
-        var guardada = db.Habilidades.FirstOrDefault(x => x.IdHabilidad == h.IdHabilidad);
-        if (guardada == null) return Fail($"La habilidad {h.IdHabilidad} no existe.");
-        guardada.MaxDomingos = h.MaxDomingos;
+        if (empleado == null || !(empleado.Admin || empleado.Nombramientos)) return Ok("No tienes permiso para editar las habilidades.");
+        if (db.Habilidades.All(x => x.IdHabilidad != h.IdHabilidad)) return Ok($"La habilidad {h.IdHabilidad} no existe.");
     }
+    foreach (var h in habilidades) db.Habilidades.First(x => x.IdHabilidad == h.IdHabilidad).MaxDomingos = h.MaxDomingos;
     return Ok("");
 }));
 
@@ -204,10 +202,9 @@ app.MapPost("/api/requisiciones/{requi}", (decimal requi, bool ivr, bool salida,
 {
     var r = db.Requisiciones.FirstOrDefault(x => x.REQUI == requi);
     var empleado = ByNip(nip);
-    if (r == null) return Fail($"La requisición {requi} no existe.");
-    if (empleado == null || !(empleado.Admin || empleado.Nombramientos)) return Fail("No tienes permiso para editar la requisición.");
-    r.IVR_DISABLE = ivr; r.CDA_OUT_PERMIT = salida; r.JORNADA_LARGA = jornadaLarga;
-    db.HorasSalida[requi] = hrsSalida;
+    if (r == null) return Ok($"La requisición {requi} no existe.");
+    if (empleado == null || !(empleado.Admin || empleado.Nombramientos)) return Ok("No tienes permiso para editar la requisición.");
+    r.IVR_DISABLE = ivr; r.CDA_OUT_PERMIT = salida; r.CDA_OUT_HRS = hrsSalida; r.JORNADA_LARGA = jornadaLarga;
     return Ok("OK");
 }));
 
@@ -217,18 +214,6 @@ app.MapGet("/api/perfil", (int empleado) => Locked(() =>
     if (perfil == null) return Fail("Empleado no encontrado.");
     perfil.CatTransporte = db.Transporte;
     return Ok(perfil);
-}));
-
-app.MapPost("/api/perfil", (ParamPerfilEmpleado p) => Locked(() =>
-{
-    var perfil = db.Perfiles.FirstOrDefault(x => x.NumEmpleado == p.NumEmpleado);
-    if (perfil == null) return Fail("Empleado no encontrado.");
-    if (p.IDParadaOficial != null && db.Transporte.All(t => t.IdParada != p.IDParadaOficial)) return Fail("La parada no existe.");
-    if (perfil.CambiarTelefono && p.NumTelefono != null) perfil.NumTelefono = p.NumTelefono;
-    if (perfil.CambiarRutaParada && p.IDParadaOficial != null) perfil.IDParadaOficial = p.IDParadaOficial.Value;
-    if (perfil.CambiarHorarioEntrada && p.HorarioEntrada != null) perfil.HorarioEntrada = p.HorarioEntrada.Value;
-    if (perfil.CambiarComentario && p.Comentarios != null) perfil.Informacion = p.Comentarios;
-    return Ok("");
 }));
 
 app.MapGet("/api/parametros", () => Locked(() => Ok(db.Parametros)));
@@ -302,7 +287,6 @@ class Store
     public List<ConfigReglaNombramiento> Reglas { get; set; } = new();
     public List<ResultadoDomingosCont> Habilidades { get; set; } = new();
     public List<ResultadoDetRequisicion> Requisiciones { get; set; } = new();
-    public Dictionary<decimal, short> HorasSalida { get; set; } = new();
     public List<ResultadoPerfilEmpleado> Perfiles { get; set; } = new();
     public List<ResultadoCatTransporte> Transporte { get; set; } = new();
     public ParametrosSistemaNombramientos Parametros { get; set; } = new();

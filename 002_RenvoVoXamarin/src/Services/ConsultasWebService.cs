@@ -113,8 +113,6 @@ namespace RenvoVo.Xamarin.Services
 
         public Task<ResponseClient> GetPerfilEmpleado(int numEmpleado) => Send<ResultadoPerfilEmpleado>(HttpMethod.Get, $"api/perfil?empleado={numEmpleado}");
 
-        public Task<ResponseClient> PostPerfilEmpleado(ParamPerfilEmpleado perfil) => Send<string>(HttpMethod.Post, "api/perfil", perfil);
-
         public Task<ResponseClient> GetParametrosSistema() => Send<ParametrosSistemaNombramientos>(HttpMethod.Get, "api/parametros");
 
         public Task<ResponseClient> PostParametrosSistema(ParametrosSistemaNombramientos parametros) => Send<string>(HttpMethod.Post, "api/parametros", parametros);
