@@ -79,10 +79,15 @@ namespace RenvoVo.Tests
             app.Execute(vm.DescargarFormatoCommand);
             app.Activity.AnswerPermissionRequest(true);
             Assert.Contains("Problema al descargar el documento: Permisos insuficientes.", app.Alerts());
+            var console = System.Console.Out;
+            var output = new StringWriter();
+            System.Console.SetOut(output);
             app.Execute(vm.DescargarFormatoCommand);
-            app.Alerts();
+            System.Console.SetOut(console);
+            Assert.Empty(app.Alerts());
             var pdf = Path.Combine(DependencyService.Get<IDevice>().GetDownloadPath(), "solicitud_prestamo.pdf");
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+            Assert.Contains($"[viewer] opened {pdf}", output.ToString());
 
             app.Execute(vm.EnviarFormatoCommand);
             vm.Correo = "ana@example.com";
@@ -106,7 +111,8 @@ namespace RenvoVo.Tests
 
             contenedor.NumContenedor = "XXXX0000000";
             app.Execute(contenedor.ConsultarCommand);
-            Assert.Contains("Ocurrio un error: No se encontró información del contenedor XXXX0000000.", app.Alerts());
+            Assert.Empty(app.Alerts());
+            Assert.True(contenedor.Consultado && contenedor.NoHayRegistros);
 
             var carga = app.Open<AduanaCargaSueltaViewModel>(Menu.CargaSueltaAduanaCommand);
             carga.Placa = "ABC1234";
@@ -127,7 +133,12 @@ namespace RenvoVo.Tests
             habilidades.ParametrosHabilidades[0].MaxDomingos = 5;
             app.Execute(habilidades.SaveCommand);
             Assert.Contains("Parametros de Habilidades: Se guardaron los cambios.", app.Alerts());
-            Assert.Equal(5, app.Open<ParametrosHabilidadViewModel>(Menu.ParametrosHabilidadCommand).ParametrosHabilidades[0].MaxDomingos);
+            habilidades = app.Open<ParametrosHabilidadViewModel>(Menu.ParametrosHabilidadCommand);
+            Assert.Equal(5, habilidades.ParametrosHabilidades[0].MaxDomingos);
+            habilidades.ParametrosHabilidades[0].MaxDomingos = 1;
+            habilidades.ParametrosHabilidades[0].NIP = "5678"; // an employee with no right to edit them
+            app.Execute(habilidades.SaveCommand);
+            Assert.Contains("No se guardaron los cambios: No tienes permiso para editar las habilidades.", app.Alerts());
 
             var sistema = app.Open<ParametrosSistemaViewModel>(Menu.ParametrosSistemaCommand);
             sistema.MaxTurnos = 7;
@@ -144,6 +155,7 @@ namespace RenvoVo.Tests
             app.Pump();
             Assert.True(vm.IVR);
             vm.IVR = false;
+            vm.HrsSalida = "6";
             app.Execute(vm.SaveCommand);
             Assert.Contains("Parametros de Requisiciones: Se guardaron los cambios.", app.Alerts());
 
@@ -151,6 +163,7 @@ namespace RenvoVo.Tests
             vm.Requi = vm.SourceRequis.First(r => r.REQUI == 9002);
             app.Pump();
             Assert.False(vm.IVR);
+            Assert.Equal("6", vm.HrsSalida);
         }
 
         [Fact]
@@ -190,7 +203,34 @@ namespace RenvoVo.Tests
             app.Pump();
             var sent = System.Text.Json.JsonDocument.Parse(app.Http.GetStringAsync("api/notificaciones?empleado=1001").Result).RootElement.GetProperty("Response");
             Assert.Equal("LEI", sent.EnumerateArray().Single(n => n.GetProperty("Id_Mensaje").GetInt32() == 502).GetProperty("Clave_Estatus").GetString());
+            var shown = Assert.IsType<RenvoVo.Xamarin.View.NotificacionesView>(Menu.CurrentView);
+            Assert.Contains(((NotificacionesViewModel)shown.BindingContext).SourceNotificaciones, n => n.Id_Mensaje == 502);
         }
+
+        [Fact]
+        public void DriverChoosesTheDaysAndNightsSheCanDrive()
+        {
+            var vm = app.Open<NotificacionesViewModel>(Menu.NotificacionCommand);
+            app.Execute(vm.OpenNotificationCommand, vm.SourceNotificaciones.First(n => n.Clave_TipoNotificacion == "AVISO_DISP"));
+            var switches = Descendants(Menu.CurrentView).OfType<Switch>().ToList();
+            Assert.Equal(2 * vm.ListaFechasChofer.Count, switches.Count); // a day and a night switch a date
+            switches[0].IsToggled = true; // first date's day
+            switches[3].IsToggled = true; // second date's night
+            Descendants(Menu.CurrentView).OfType<Button>().Last().SendClicked();
+            app.Pump();
+            Assert.Contains("Su disponibilidad fue confirmada: ", app.Alerts());
+            var stored = System.Text.Json.JsonDocument.Parse(app.Http.GetStringAsync("api/fechaschofer?empleado=1001&mensaje=502").Result).RootElement.GetProperty("Response").GetProperty("Fechas");
+            Assert.True(stored[0].GetProperty("Dia").GetBoolean() && stored[1].GetProperty("Noche").GetBoolean());
+
+            app.Execute(vm.OpenNotificationCommand, vm.SourceNotificaciones.First(n => n.Clave_TipoNotificacion == "AVISO_DISP"));
+            switches = Descendants(Menu.CurrentView).OfType<Switch>().ToList();
+            Assert.Equal(new[] { true, false, false, true }, switches.Take(4).Select(s => s.IsToggled));
+        }
+
+        /// <summary>The shown elements inside an element, as the user sees them.</summary>
+        static IEnumerable<Element> Descendants(Element element) =>
+            ((IElementController)element).LogicalChildren.Where(e => !(e is VisualElement v) || v.IsVisible)
+                .SelectMany(child => Descendants(child).Prepend(child));
 
         [Fact]
         public void HyperlinkNotificationOpensTheBrowser()
