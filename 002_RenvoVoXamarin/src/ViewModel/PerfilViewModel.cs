@@ -1,7 +1,10 @@
 /*
- * The profile screen: shows the signed-in employee's number, NIP and name as the service knows
- * them, and signs out by forgetting the stored access and reopening the menu at the access view.
+ * The profile screen. Inicializar reads NumEmpleado and NIP from Application.Current.Properties,
+ * asks GetPerfilEmpleado for the employee and shows their number, NIP and name in USUARIO; a
+ * non-Ok answer is shown as the error. SignOutCommand forgets the stored access and reloads the
+ * menu, which then opens the access view.
  */
+using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using RenvoVo.Models.Models;
@@ -12,43 +15,111 @@ namespace RenvoVo.Xamarin.ViewModel
 {
     public class PerfilViewModel : ContentViewModel
     {
+        #region Declaraciones
         UsuarioPerfil _usuario;
+        bool _isKeyboardVisible;
         ICommand _signOutCommand;
+        #endregion Declaraciones
+
+        #region Propiedades
 
         public UsuarioPerfil USUARIO
         {
-            get => _usuario;
-            set { _usuario = value; OnPropertyChanged(); }
+            get
+            {
+                return _usuario;
+            }
+            set
+            {
+                if (_usuario != value)
+                {
+                    _usuario = value;
+                    OnPropertyChanged("USUARIO");
+                    // Nip is read from USUARIO, so its change is raised here too.
+                    OnPropertyChanged("Nip");
+                }
+            }
         }
 
-        public string Nip => USUARIO?.Nip;
-
-        public bool IsKeyboardVisible { get; set; }
-
-        public ICommand SignOutCommand => _signOutCommand ?? (_signOutCommand = new Command(async () =>
+        public string Nip
         {
-            foreach (var key in new[] { "AccessKey", "NameAccessKey", "NIP", "NumEmpleado", "NombreEmpleado" })
-                Application.Current.Properties.Remove(key);
-            await Application.Current.SavePropertiesAsync();
-            await Singleton.LoadMenu();
-        }));
+            get
+            {
+                return USUARIO?.Nip;
+            }
+        }
+
+        public bool IsKeyboardVisible
+        {
+            get
+            {
+                return _isKeyboardVisible;
+            }
+            set
+            {
+                if (_isKeyboardVisible != value)
+                {
+                    _isKeyboardVisible = value;
+                    OnPropertyChanged("IsKeyboardVisible");
+                }
+            }
+        }
+
+        #endregion Propiedades
+
+        #region Comandos
+
+        public ICommand SignOutCommand
+        {
+            get
+            {
+                return _signOutCommand ??
+                    (_signOutCommand = new Command(async () =>
+                    {
+                        try
+                        {
+                            foreach (var key in new[] { "AccessKey", "NameAccessKey", "NIP", "NumEmpleado", "NombreEmpleado" })
+                            {
+                                Application.Current.Properties.Remove(key);
+                            }
+                            await Application.Current.SavePropertiesAsync();
+                            await Singleton.LoadMenu();
+                        }
+                        catch (Exception e)
+                        {
+                            await Application.Current.MainPage.DisplayAlert("Ocurrio un error", e.Message, "Ok");
+                        }
+                    }));
+            }
+        }
+
+        #endregion Comandos
+
+        #region Métodos
 
         public async Task Inicializar()
         {
             Singleton.ChangeFooterText("");
             Singleton.ChangeCurrentViewTitle("Perfil");
+
             var properties = Application.Current.Properties;
-            var numEmpleado = properties["NumEmpleado"].ToString();
-            var response = await new ConsultasWebService().GetPerfilEmpleado(int.Parse(numEmpleado));
-            if (response.Mensaje.Trim() != "Ok")
+            string numEmpleado = properties["NumEmpleado"].ToString();
+
+            ConsultasWebService consultasWebService = new ConsultasWebService();
+            ResponseClient respuesta = await consultasWebService.GetPerfilEmpleado(int.Parse(numEmpleado));
+
+            if (respuesta.Mensaje.Trim().Equals("Ok"))
             {
-                await Application.Current.MainPage.DisplayAlert("Ocurrio un error", response.Mensaje.Trim(), "Ok");
-                return;
+                ResultadoPerfilEmpleado perfil = (ResultadoPerfilEmpleado)respuesta.Response;
+                USUARIO = new UsuarioPerfil { Matricula = numEmpleado, Nip = properties["NIP"].ToString(), Nombre = perfil.NombreEmpleado };
             }
-            var perfil = (ResultadoPerfilEmpleado)response.Response;
-            USUARIO = new UsuarioPerfil { Matricula = numEmpleado, Nip = properties["NIP"].ToString(), Nombre = perfil.NombreEmpleado };
-            OnPropertyChanged(nameof(Nip));
+            else
+            {
+                await Application.Current.MainPage.DisplayAlert("Ocurrio un error", respuesta.Mensaje.Trim(), "Ok");
+            }
         }
+
+        #endregion Métodos
     }
 
     /// <summary>The employee as the profile screen shows them.</summary>
