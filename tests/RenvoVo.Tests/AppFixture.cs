@@ -78,6 +78,10 @@ namespace RenvoVo.Tests
             return pushed.BindingContext is T onPage ? onPage : (T)Singleton.Menu.CurrentView.BindingContext;
         }
 
+        /// <summary>What the stub API answers on a route, read directly as the server holds it.</summary>
+        public System.Text.Json.JsonElement ApiResponse(string path) =>
+            System.Text.Json.JsonDocument.Parse(Http.GetStringAsync(path).Result).RootElement.GetProperty("Response");
+
         /// <summary>The alerts shown since the last call, each answered with its accept or cancel button.</summary>
         public List<string> Alerts(bool accept = false)
         {

@@ -201,7 +201,7 @@ namespace RenvoVo.Tests
             var manager = (Android.App.NotificationManager)Android.App.Application.Context.GetSystemService(Context.NotificationService);
             manager.Tap(manager.GetActiveNotifications().Single());
             app.Pump();
-            var sent = System.Text.Json.JsonDocument.Parse(app.Http.GetStringAsync("api/notificaciones?empleado=1001").Result).RootElement.GetProperty("Response");
+            var sent = app.ApiResponse("api/notificaciones?empleado=1001");
             Assert.Equal("LEI", sent.EnumerateArray().Single(n => n.GetProperty("Id_Mensaje").GetInt32() == 502).GetProperty("Clave_Estatus").GetString());
             var shown = Assert.IsType<RenvoVo.Xamarin.View.NotificacionesView>(Menu.CurrentView);
             Assert.Contains(((NotificacionesViewModel)shown.BindingContext).SourceNotificaciones, n => n.Id_Mensaje == 502);
@@ -211,7 +211,8 @@ namespace RenvoVo.Tests
         public void DriverChoosesTheDaysAndNightsSheCanDrive()
         {
             var vm = app.Open<NotificacionesViewModel>(Menu.NotificacionCommand);
-            app.Execute(vm.OpenNotificationCommand, vm.SourceNotificaciones.First(n => n.Clave_TipoNotificacion == "AVISO_DISP"));
+            var aviso = vm.SourceNotificaciones.First(n => n.Clave_TipoNotificacion == "AVISO_DISP");
+            app.Execute(vm.OpenNotificationCommand, aviso);
             var switches = Descendants(Menu.CurrentView).OfType<Switch>().ToList();
             Assert.Equal(2 * vm.ListaFechasChofer.Count, switches.Count); // a day and a night switch a date
             switches[0].IsToggled = true; // first date's day
@@ -219,10 +220,10 @@ namespace RenvoVo.Tests
             Descendants(Menu.CurrentView).OfType<Button>().Last().SendClicked();
             app.Pump();
             Assert.Contains("Su disponibilidad fue confirmada: ", app.Alerts());
-            var stored = System.Text.Json.JsonDocument.Parse(app.Http.GetStringAsync("api/fechaschofer?empleado=1001&mensaje=502").Result).RootElement.GetProperty("Response").GetProperty("Fechas");
+            var stored = app.ApiResponse("api/fechaschofer?empleado=1001&mensaje=502").GetProperty("Fechas");
             Assert.True(stored[0].GetProperty("Dia").GetBoolean() && stored[1].GetProperty("Noche").GetBoolean());
 
-            app.Execute(vm.OpenNotificationCommand, vm.SourceNotificaciones.First(n => n.Clave_TipoNotificacion == "AVISO_DISP"));
+            app.Execute(vm.OpenNotificationCommand, aviso);
             switches = Descendants(Menu.CurrentView).OfType<Switch>().ToList();
             Assert.Equal(new[] { true, false, false, true }, switches.Take(4).Select(s => s.IsToggled));
         }

@@ -1,7 +1,7 @@
 // Stand-in for Syncfusion.SfDataGrid.XForms and its PDF export: a stack holding a header row and
 // one row per item, each cell made from its column (template, formatted text or switch), rebuilt
-// when the items or their collection change. Tapping a
-// row raises GridTapped; toggling an editable switch cell raises CurrentCellEndEdit.
+// when the items or their collection change. Tapping a row raises GridTapped; toggling an editable
+// switch cell raises CurrentCellEndEdit.
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
