@@ -10,10 +10,10 @@ using System;
 namespace RenvoVo.Xamarin.Droid
 {
     /// <summary>
-    /// Exported with the MESSAGING_EVENT filter so Firebase can deliver messages and token changes
-    /// to this service.
+    /// The MESSAGING_EVENT filter lets Firebase, which runs inside the app, deliver messages and
+    /// token changes to this service; it is not exported, so no other app can send it those intents.
     /// </summary>
-    [Service(Exported = true), IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" })]
+    [Service(Exported = false), IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" })]
     public class FirebaseNotificationService : FirebaseMessagingService
     {
         private const string TAG = "FirebaseNotificationService";
@@ -63,7 +63,8 @@ namespace RenvoVo.Xamarin.Droid
                     // Any reply other than "Ok" after trimming is shown to the user in an alert.
                     if (!responseClient.Mensaje.Trim().Equals("Ok"))
                     {
-                        await global::Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Ocurrio un error al registrar un nuevo token", responseClient.Mensaje.Trim(), "Ok");
+                        // Firebase calls the service off the main thread, so the alert is shown on it.
+                        await Device.InvokeOnMainThreadAsync(() => global::Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Ocurrio un error al registrar un nuevo token", responseClient.Mensaje.Trim(), "Ok"));
                     }
                 }
             }

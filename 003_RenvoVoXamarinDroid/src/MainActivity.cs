@@ -153,10 +153,11 @@ namespace RenvoVo.Xamarin.Droid
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
         {
-            // Both Essentials and Plugin.Permissions must see the result, or their pending
-            // permission requests never complete.
+            // Essentials, Plugin.Permissions and Permissions_Android must all see the result, or
+            // their pending permission requests never complete.
             global::Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
             Plugin.Permissions.PermissionsImplementation.Current.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+            Permissions_Android.OnRequestPermissionsResult(permissions);
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
     }

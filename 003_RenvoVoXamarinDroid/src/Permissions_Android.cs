@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenvoVo.Xamarin.Interfaces;
 using Android;
@@ -18,6 +19,21 @@ namespace RenvoVo.Xamarin.Droid
     public class Permissions_Android : IPermissions
     {
         /// <summary>
+        /// The user's answers awaited by the requests below, by permission. Android answers a request
+        /// later, through MainActivity.OnRequestPermissionsResult, never inside RequestPermissions.
+        /// </summary>
+        static readonly Dictionary<string, TaskCompletionSource<bool>> answers = new Dictionary<string, TaskCompletionSource<bool>>();
+
+        static Task Answered(string permission) =>
+            (answers.TryGetValue(permission, out var answer) ? answer : answers[permission] = new TaskCompletionSource<bool>()).Task;
+
+        public static void OnRequestPermissionsResult(string[] permissions)
+        {
+            foreach (var permission in permissions)
+                if (answers.Remove(permission, out var answer)) answer.SetResult(true);
+        }
+
+        /// <summary>
         /// Returns true only when phone-state access ends up granted. Any exception returns false
         /// instead of reaching the caller.
         /// </summary>
@@ -35,6 +51,8 @@ namespace RenvoVo.Xamarin.Droid
                     {
                         // Request code 0 is shared by all three permission requests in this class.
                         activity.RequestPermissions(permissions, 0); 
+                        // The check below reads the state once the user has answered the dialog.
+                        await Answered(Manifest.Permission.ReadPhoneState);
                         if (activity.CheckSelfPermission(Manifest.Permission.ReadPhoneState) == Android.Content.PM.Permission.Granted)
                         {
                             return true;
@@ -83,6 +101,7 @@ namespace RenvoVo.Xamarin.Droid
                     {
                         string[] permissions = { Manifest.Permission.ReadMediaImages };
                         activity.RequestPermissions(permissions, 0);
+                        await Answered(Manifest.Permission.ReadMediaImages);
                         if (activity.CheckSelfPermission(Manifest.Permission.ReadMediaImages) == Android.Content.PM.Permission.Granted)
                         {
                             return true;
@@ -127,6 +146,7 @@ namespace RenvoVo.Xamarin.Droid
                     if (activity.CheckSelfPermission(Manifest.Permission.Camera) != Android.Content.PM.Permission.Granted)
                     {
                         activity.RequestPermissions(permissions, 0);
+                        await Answered(Manifest.Permission.Camera);
                         if (activity.CheckSelfPermission(Manifest.Permission.Camera) == Android.Content.PM.Permission.Granted)
                         {
                             return true;

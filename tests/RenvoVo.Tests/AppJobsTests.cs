@@ -76,13 +76,12 @@ namespace RenvoVo.Tests
             Assert.Equal("Solicitud registrada con folio PR-0001.", vm.RespuestaConsulta);
             Assert.True(vm.FormatoVisible);
 
-            app.Execute(vm.DescargarFormatoCommand);
-            app.Activity.AnswerPermissionRequest(true);
-            Assert.Contains("Problema al descargar el documento: Permisos insuficientes.", app.Alerts());
             var console = System.Console.Out;
             var output = new StringWriter();
             System.Console.SetOut(output);
             app.Execute(vm.DescargarFormatoCommand);
+            app.Activity.AnswerPermissionRequest(true); // the download waits for the answer
+            app.Pump();
             System.Console.SetOut(console);
             Assert.Empty(app.Alerts());
             var pdf = Path.Combine(DependencyService.Get<IDevice>().GetDownloadPath(), "solicitud_prestamo.pdf");
