@@ -8,6 +8,7 @@ using RenvoVo.Models;
 using RenvoVo.Xamarin;
 using RenvoVo.Xamarin.Droid;
 using RenvoVo.Xamarin.Interfaces;
+using RenvoVo.Xamarin.View;
 using RenvoVo.Xamarin.ViewModel;
 using Xamarin.Forms;
 using Xunit;
@@ -44,6 +45,17 @@ namespace RenvoVo.Tests
             app.Execute(acceso.AccesarCommand);
             app.Execute(acceso.OkCommand);
             Assert.Equal("1001", properties["NumEmpleado"]);
+        }
+
+        [Fact]
+        public void ScreensTakeAClearedViewModel()
+        {
+            foreach (var view in new BindableObject[] { new AccesarView(), new NotificacionesView(), new ParametrosRequiView(), new AduanaContenedorView(),
+                new HomeView(), new MainMenuView(), new PerfilView(), new PrestamosView(), new ConsultaTurnosView() })
+            {
+                view.BindingContext = new ContentViewModel();
+                view.BindingContext = null; // the screen is detached or rebound
+            }
         }
 
         [Fact]

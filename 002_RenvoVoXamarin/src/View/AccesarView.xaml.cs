@@ -19,7 +19,8 @@ namespace RenvoVo.Xamarin.View
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            ((ContentViewModel)this.BindingContext).Landscape_Orientation = this.Width > this.Height;
+            if (this.BindingContext is ContentViewModel accesarVM)
+                accesarVM.Landscape_Orientation = this.Width > this.Height;
 
         }
 

@@ -26,7 +26,8 @@ namespace RenvoVo.Xamarin.View
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            ((ContentViewModel)BindingContext).Landscape_Orientation = Width > Height;
+            if (BindingContext is ContentViewModel vm)
+                vm.Landscape_Orientation = Width > Height;
         }
 
         protected override void OnSizeAllocated(double width, double height)

@@ -45,7 +45,8 @@ namespace RenvoVo.Xamarin.View
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            ((ContentViewModel)BindingContext).Landscape_Orientation = Width > Height;
+            if (BindingContext is ContentViewModel viewModel)
+                viewModel.Landscape_Orientation = Width > Height;
         }
 
         protected override void OnSizeAllocated(double width, double height)

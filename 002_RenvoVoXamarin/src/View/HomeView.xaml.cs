@@ -22,7 +22,9 @@ namespace RenvoVo.Xamarin.View
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            ((ContentViewModel)BindingContext).Landscape_Orientation = (Width > Height);
+            var _context = this.BindingContext as ContentViewModel;
+            if (_context != null)
+                _context.Landscape_Orientation = (Width > Height);
         }
 
         protected override void OnSizeAllocated(double width, double height)

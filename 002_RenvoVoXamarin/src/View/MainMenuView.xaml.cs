@@ -28,11 +28,12 @@ namespace RenvoVo.Xamarin.View
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            var viewModel = (ContentViewModel)BindingContext;
+            var viewModel = BindingContext as ContentViewModel;
 
             // Before the first layout, Width and Height are both -1, so this yields false until
             // OnSizeAllocated runs.
-            viewModel.Landscape_Orientation = Width > Height;
+            if (viewModel != null)
+                viewModel.Landscape_Orientation = Width > Height;
         }
 
         protected override void OnSizeAllocated(double width, double height)

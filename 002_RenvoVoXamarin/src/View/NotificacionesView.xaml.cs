@@ -53,7 +53,11 @@ namespace RenvoVo.Xamarin.View
         {
             base.OnBindingContextChanged();
 
-            ((ContentViewModel)BindingContext).Landscape_Orientation = this.Width > this.Height;
+            ContentViewModel vm = this.BindingContext as ContentViewModel;
+            if (vm != null)
+            {
+                vm.Landscape_Orientation = this.Width > this.Height;
+            }
         }
 
         protected override void OnSizeAllocated(double width, double height)

@@ -18,7 +18,11 @@ namespace RenvoVo.Xamarin.View
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            ((ContentViewModel)BindingContext).Landscape_Orientation = Width > Height;
+            var vm = BindingContext as ContentViewModel;
+            if (vm != null)
+            {
+                vm.Landscape_Orientation = Width > Height;
+            }
         }
         protected override void OnSizeAllocated(double width, double height)
         {

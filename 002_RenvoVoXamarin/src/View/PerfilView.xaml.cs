@@ -26,11 +26,12 @@ namespace RenvoVo.Xamarin.View
         {
             base.OnBindingContextChanged();
 
-            // Requires a ContentViewModel binding context; before the first layout Width and
-            // Height are both -1, so the flag starts false.
-            ContentViewModel page_container_view_model = (ContentViewModel)BindingContext;
+            // Skipped without a ContentViewModel binding context; before the first layout Width
+            // and Height are both -1, so the flag starts false.
+            ContentViewModel page_container_view_model = BindingContext as ContentViewModel;
 
-            page_container_view_model.Landscape_Orientation = Width > Height;
+            if (page_container_view_model != null)
+                page_container_view_model.Landscape_Orientation = Width > Height;
         }
 
         protected override void OnSizeAllocated(double width, double height)

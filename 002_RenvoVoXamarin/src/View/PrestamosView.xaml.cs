@@ -25,10 +25,11 @@ namespace RenvoVo.Xamarin.View
 		
 		protected override void OnBindingContextChanged()
 		{
-			// The cast below needs the context to be a ContentViewModel, and before the first
-			// layout Width and Height are both -1, so the flag reads false.
+			// Only a ContentViewModel context gets the flag, and before the first layout Width
+			// and Height are both -1, so the flag reads false.
 			base.OnBindingContextChanged();
-            ((ContentViewModel)this.BindingContext).Landscape_Orientation = this.Width > this.Height;// if the width os bigger, the orientation is landscape
+            if (this.BindingContext is ContentViewModel ContentViewModel)
+                ContentViewModel.Landscape_Orientation = this.Width > this.Height;// if the width os bigger, the orientation is landscape
         }
 
         protected override void OnSizeAllocated(double width, double height)

@@ -75,7 +75,7 @@ namespace RenvoVo.Xamarin.ViewModel
                 if(_llaveAcceso != value)
                 {
                     _llaveAcceso = value;
-                    OnPropertyChanged("LaveAcceso");
+                    OnPropertyChanged("LlaveAcceso");
                     // Whether the PIN field is enabled depends on the key, so that is re-announced
                     // whenever the key changes.
                     OnPropertyChanged("IsNumEmpleadoEnabled");

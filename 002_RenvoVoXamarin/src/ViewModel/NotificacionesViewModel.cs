@@ -286,6 +286,7 @@ namespace RenvoVo.Xamarin.ViewModel
                     _showFechasNotify = value;
                     OnPropertyChanged("ShowFechasNotify");
                     OnPropertyChanged("IsGridNotificacionesVisible");
+                    (LoadItemsCommand as Command).ChangeCanExecute();
                 }
             }
         }

@@ -2,8 +2,8 @@
  * Shows the list of requisitions from the web service and, when one is picked as Requi, loads its
  * detail for the stored NIP into bindable fields: area, basic equipment, reason, the IVR, Salida
  * and JLarga flags, and exit hours. SaveCommand posts the selected requisition's three flags and
- * hours back. The Requi setter starts LoadDetalle without awaiting, so the fields update when that
- * response arrives. AllowSave changes only on a successful detail load, from Is_Admin or Is_Nomb.
+ * hours back. The Requi setter starts LoadDetalle without awaiting, so the fields update when the
+ * latest pick's response arrives. AllowSave changes only on a successful detail load, from Is_Admin or Is_Nomb.
  * Every call reports service errors and exceptions as alerts and clears the busy flag.
  */
 using RenvoVo.Models.Models;
@@ -81,7 +81,12 @@ namespace RenvoVo.Xamarin.ViewModel
                 DependencyService.Get<IDevice>();
                 string nip = Application.Current.Properties["NIP"].ToString();
                 ConsultasWebService service = new ConsultasWebService();
-                ResponseClient response = await service.GetParametrosDetalleRequiQUATEZO(Requi.REQUI, nip);
+                ResultadoRequisicion pedida = Requi;
+                ResponseClient response = await service.GetParametrosDetalleRequiQUATEZO(pedida.REQUI, nip);
+                // A requisition picked meanwhile has its own load under way, whose answer alone
+                // fills the fields and clears the busy flag.
+                if (Requi != null && Requi != pedida)
+                    return;
                 if (response.Mensaje.Trim().Equals("Ok"))
                 {
                     ResultadoDetRequisicion requi = response.Response as ResultadoDetRequisicion;

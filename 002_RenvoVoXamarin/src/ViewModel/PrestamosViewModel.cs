@@ -148,13 +148,14 @@ namespace RenvoVo.Xamarin.ViewModel
             get { return _showActivityIndicator; }
             set
             {
-                // Raising the busy flag also re-queries RegistrarCommand, whose CanExecute returns
-                // false while busy, so a second registration cannot start mid-request.
-                // EnviarEmailCommand does not check this flag.
+                // Raising the busy flag also re-queries RegistrarCommand and EnviarEmailCommand,
+                // whose CanExecute returns false while busy, so a second registration or mail
+                // cannot start mid-request.
                 if (_showActivityIndicator != value)
                 {
                     _showActivityIndicator = value;
                     ((Command)RegistrarCommand).ChangeCanExecute();
+                    ((Command)EnviarEmailCommand).ChangeCanExecute();
                     OnPropertyChanged("ShowActivityIndicator");
                     OnPropertyChanged("IsNipEnabled");
 
@@ -491,7 +492,7 @@ namespace RenvoVo.Xamarin.ViewModel
                         return;
                     }
 
-                }, () => { return (string.IsNullOrEmpty(Correo)) ? false : true; }));
+                }, () => { return (string.IsNullOrEmpty(Correo) || ShowActivityIndicator) ? false : true; }));
             }
         }
 
