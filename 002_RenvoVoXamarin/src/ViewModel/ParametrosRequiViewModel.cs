@@ -3,7 +3,8 @@
  * detail for the stored NIP into bindable fields: area, basic equipment, reason, the IVR, Salida
  * and JLarga flags, and exit hours. SaveCommand posts the selected requisition's three flags and
  * hours back. The Requi setter starts LoadDetalle without awaiting, so the fields update when the
- * latest pick's response arrives. AllowSave changes only on a successful detail load, from Is_Admin or Is_Nomb.
+ * latest pick's response arrives. AllowSave changes only on a successful detail load, from Is_Admin
+ * or Is_Nomb.
  * Every call reports service errors and exceptions as alerts and clears the busy flag.
  */
 using RenvoVo.Models.Models;
