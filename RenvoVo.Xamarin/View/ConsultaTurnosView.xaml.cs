@@ -21,7 +21,6 @@ using RenvoVo.Models.Models;
 using RenvoVo.Models.Resources;
 using RenvoVo.Models.Processes;
 using RenvoVo.Models.Request;
-using RenvoVo.Models.Resources;
 using RenvoVo.Xamarin.Resources;
 
 namespace RenvoVo.Xamarin.View

@@ -581,7 +581,7 @@ namespace RenvoVo.Xamarin.View
             // type throws InvalidCastException.
             NotificacionesViewModel context = (NotificacionesViewModel)NotifiView.BindingContext;
 
-            if ((bool)context.EditarFechas)
+            if (context.EditarFechas)
             {
                 context.ValidateFechaSelection();
                 context.ChangeNotificationDate();

@@ -673,7 +673,7 @@ namespace RenvoVo.Xamarin.ViewModel
                             }
                             else
                             {
-                                await Application.Current.MainPage.DisplayAlert("Error al actualizar el Token", mensaje.ToString(), "Ok");
+                                await Application.Current.MainPage.DisplayAlert("Error al actualizar el Token", mensaje, "Ok");
                             }
                         }
                         else
