@@ -31,11 +31,11 @@ namespace RenvoVo.Xamarin.View
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
-            var BindingContext = this.BindingContext as ContentViewModel;
-            if (BindingContext != null)
+            var viewModel = this.BindingContext as ContentViewModel;
+            if (viewModel != null)
             {
                 // For example, 800×400 sets true and 400×800 sets false.
-                BindingContext.Landscape_Orientation = width > height;
+                viewModel.Landscape_Orientation = width > height;
             }
         }
     }

@@ -22,18 +22,18 @@ namespace RenvoVo.Xamarin.View
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            var _context = this.BindingContext as ContentViewModel;
-            if (_context != null)
-                _context.Landscape_Orientation = (Width > Height);
+            var viewModel = this.BindingContext as ContentViewModel;
+            if (viewModel != null)
+                viewModel.Landscape_Orientation = (Width > Height);
         }
 
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
-            var _context = this.BindingContext as ContentViewModel;
+            var viewModel = this.BindingContext as ContentViewModel;
             // The as-cast lets sizing pass when the binding context is not a ContentViewModel.
-            if (_context != null)
-                _context.Landscape_Orientation = (width > height);
+            if (viewModel != null)
+                viewModel.Landscape_Orientation = (width > height);
         }
 
         protected override bool OnBackButtonPressed()

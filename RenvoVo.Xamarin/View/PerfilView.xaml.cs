@@ -28,10 +28,10 @@ namespace RenvoVo.Xamarin.View
 
             // Skipped without a ContentViewModel binding context; before the first layout Width
             // and Height are both -1, so the flag starts false.
-            ContentViewModel page_container_view_model = BindingContext as ContentViewModel;
+            ContentViewModel viewModel = BindingContext as ContentViewModel;
 
-            if (page_container_view_model != null)
-                page_container_view_model.Landscape_Orientation = Width > Height;
+            if (viewModel != null)
+                viewModel.Landscape_Orientation = Width > Height;
         }
 
         protected override void OnSizeAllocated(double width, double height)

@@ -28,8 +28,8 @@ namespace RenvoVo.Xamarin.View
 			// Only a ContentViewModel context gets the flag, and before the first layout Width
 			// and Height are both -1, so the flag reads false.
 			base.OnBindingContextChanged();
-            if (this.BindingContext is ContentViewModel ContentViewModel)
-                ContentViewModel.Landscape_Orientation = this.Width > this.Height;// if the width os bigger, the orientation is landscape
+            if (this.BindingContext is ContentViewModel viewModel)
+                viewModel.Landscape_Orientation = this.Width > this.Height;// if the width os bigger, the orientation is landscape
         }
 
         protected override void OnSizeAllocated(double width, double height)
@@ -38,8 +38,8 @@ namespace RenvoVo.Xamarin.View
             base.OnSizeAllocated(width, height);
 
             // change the value of LandScapeOrientation when the orientation is changed
-            if (BindingContext is ContentViewModel ContentViewModel)
-                ContentViewModel.Landscape_Orientation = width > height;
+            if (BindingContext is ContentViewModel viewModel)
+                viewModel.Landscape_Orientation = width > height;
         }
     }
 }

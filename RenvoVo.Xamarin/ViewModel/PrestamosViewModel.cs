@@ -360,10 +360,10 @@ namespace RenvoVo.Xamarin.ViewModel
                         ShowActivityIndicator = true;
                         // Storage permission is requested before contacting the service; if it is
                         // denied, no request is made.
-                        var data = await DependencyService.Get<IPermissions>().RequestPermissionStorage();
+                        var permissionStorage = await DependencyService.Get<IPermissions>().RequestPermissionStorage();
 
 
-                        if (data)
+                        if (permissionStorage)
                         {
                             ConsultasWebService cs = new ConsultasWebService();
                             // Uses the IdPrestamo kept from the last successful registration.
