@@ -51,12 +51,12 @@ namespace RenvoVo.Xamarin.Services
             }
         }
 
-        private static string Q(object value) => Uri.EscapeDataString(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+        private static string Escape(object value) => Uri.EscapeDataString(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
 
         public Task<ResponseClient> Activar(int nip, string llave) =>
             Send<DatosAcceso>(HttpMethod.Post, "api/activar", new ParamActivacionToken { NIP = nip.ToString(), LlaveActivacion = llave, VersionApp = typeof(ConsultasWebService).Assembly.GetName().Version.ToString(2) });
 
-        public Task<ResponseClient> GetMenu(string accessKey) => Send<List<MenuModel>>(HttpMethod.Get, $"api/menu?llave={Q(accessKey)}");
+        public Task<ResponseClient> GetMenu(string accessKey) => Send<List<MenuModel>>(HttpMethod.Get, $"api/menu?llave={Escape(accessKey)}");
 
         public Task<ResponseClient> GetAvisos() => Send<List<AvisoModel>>(HttpMethod.Get, "api/avisos");
 
@@ -66,10 +66,10 @@ namespace RenvoVo.Xamarin.Services
         public Task<ResponseClient> GetNotificaciones(int numEmpleado) => Send<List<MensajeNotificacion>>(HttpMethod.Get, $"api/notificaciones?empleado={numEmpleado}");
 
         public Task<ResponseClient> PostNotificacionRecibida(int numEmpleado, decimal idMensaje) =>
-            Send<string>(HttpMethod.Post, $"api/notificaciones/{Q(idMensaje)}/recibida?empleado={numEmpleado}");
+            Send<string>(HttpMethod.Post, $"api/notificaciones/{Escape(idMensaje)}/recibida?empleado={numEmpleado}");
 
         public Task<ResponseClient> PostLecturaNotificacion(int numEmpleado, decimal idMensaje) =>
-            Send<string>(HttpMethod.Post, $"api/notificaciones/{Q(idMensaje)}/leida?empleado={numEmpleado}");
+            Send<string>(HttpMethod.Post, $"api/notificaciones/{Escape(idMensaje)}/leida?empleado={numEmpleado}");
 
         public Task<ResponseClient> ConsultaNombramiento(int nip) => Send<ResultadoNombramiento>(HttpMethod.Get, $"api/nombramiento?nip={nip}");
 
@@ -79,37 +79,37 @@ namespace RenvoVo.Xamarin.Services
         public Task<ResponseClient> ConsultaTurnos(int nip) => Send<ResultadoTurnos>(HttpMethod.Get, $"api/turnos?nip={nip}");
 
         public Task<ResponseClient> ConsultaFechas(int numEmpleado, decimal idMensaje) =>
-            Send<ResultadoFechasChofer>(HttpMethod.Get, $"api/fechaschofer?empleado={numEmpleado}&mensaje={Q(idMensaje)}");
+            Send<ResultadoFechasChofer>(HttpMethod.Get, $"api/fechaschofer?empleado={numEmpleado}&mensaje={Escape(idMensaje)}");
 
         public Task<ResponseClient> PostFechasChofer(ResultadoFechasChofer fechas) => Send<string>(HttpMethod.Post, "api/fechaschofer", fechas);
 
         public Task<ResponseClient> RegistrarPrestamo(int nip) => Send<ResultadoRegistroPrestamo>(HttpMethod.Post, $"api/prestamos?nip={nip}");
 
-        public Task<ResponseClient> GetPDFPrestamo(decimal idPrestamo) => Send<string>(HttpMethod.Get, $"api/prestamos/{Q(idPrestamo)}/pdf");
+        public Task<ResponseClient> GetPDFPrestamo(decimal idPrestamo) => Send<string>(HttpMethod.Get, $"api/prestamos/{Escape(idPrestamo)}/pdf");
 
         public Task<ResponseClient> SendEmailDocPrestamo(decimal idPrestamo, string correo) =>
-            Send<string>(HttpMethod.Post, $"api/prestamos/{Q(idPrestamo)}/correo?correo={Q(correo)}");
+            Send<string>(HttpMethod.Post, $"api/prestamos/{Escape(idPrestamo)}/correo?correo={Escape(correo)}");
 
-        public Task<ResponseClient> GetAduanaCargaSuelta(string placa) => Send<ResultadoCargaSuelta>(HttpMethod.Get, $"api/aduana/cargasuelta?placa={Q(placa)}");
+        public Task<ResponseClient> GetAduanaCargaSuelta(string placa) => Send<ResultadoCargaSuelta>(HttpMethod.Get, $"api/aduana/cargasuelta?placa={Escape(placa)}");
 
-        public Task<ResponseClient> GetAduanaContenedor(string contenedor) => Send<ResultadoContenedor>(HttpMethod.Get, $"api/aduana/contenedor?numero={Q(contenedor)}");
+        public Task<ResponseClient> GetAduanaContenedor(string contenedor) => Send<ResultadoContenedor>(HttpMethod.Get, $"api/aduana/contenedor?numero={Escape(contenedor)}");
 
         public Task<ResponseClient> GetConfiguracionReglasQUATEZO(int numEmpleado) =>
             Send<List<ConfigReglaNombramiento>>(HttpMethod.Get, $"api/reglas?empleado={numEmpleado}");
 
         public Task<ResponseClient> PostConfiguracionReglasQUATEZO(List<ConfigReglaNombramiento> reglas) => Send<string>(HttpMethod.Post, "api/reglas", reglas);
 
-        public Task<ResponseClient> GetParametrosHabilidadesQUATEZO(string nip) => Send<List<ResultadoDomingosCont>>(HttpMethod.Get, $"api/habilidades?nip={Q(nip)}");
+        public Task<ResponseClient> GetParametrosHabilidadesQUATEZO(string nip) => Send<List<ResultadoDomingosCont>>(HttpMethod.Get, $"api/habilidades?nip={Escape(nip)}");
 
         public Task<ResponseClient> PostParametrosHabilidadesQUATEZO(List<ResultadoDomingosCont> habilidades) => Send<string>(HttpMethod.Post, "api/habilidades", habilidades);
 
         public Task<ResponseClient> GetParametrosRequiQUATEZO() => Send<List<ResultadoRequisicion>>(HttpMethod.Get, "api/requisiciones");
 
         public Task<ResponseClient> GetParametrosDetalleRequiQUATEZO(decimal requi, string nip) =>
-            Send<ResultadoDetRequisicion>(HttpMethod.Get, $"api/requisiciones/{Q(requi)}?nip={Q(nip)}");
+            Send<ResultadoDetRequisicion>(HttpMethod.Get, $"api/requisiciones/{Escape(requi)}?nip={Escape(nip)}");
 
         public Task<ResponseClient> PostParametrosRequiQUATEZO(decimal requi, bool ivr, bool salida, short hrsSalida, bool jornadaLarga, string nip) =>
-            Send<string>(HttpMethod.Post, $"api/requisiciones/{Q(requi)}?ivr={ivr}&salida={salida}&hrsSalida={hrsSalida}&jornadaLarga={jornadaLarga}&nip={Q(nip)}");
+            Send<string>(HttpMethod.Post, $"api/requisiciones/{Escape(requi)}?ivr={ivr}&salida={salida}&hrsSalida={hrsSalida}&jornadaLarga={jornadaLarga}&nip={Escape(nip)}");
 
         public Task<ResponseClient> GetPerfilEmpleado(int numEmpleado) => Send<ResultadoPerfilEmpleado>(HttpMethod.Get, $"api/perfil?empleado={numEmpleado}");
 
