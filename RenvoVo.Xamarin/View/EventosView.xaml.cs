@@ -12,7 +12,6 @@ namespace RenvoVo.Xamarin.View {
     using RenvoVo.Common;
     using RenvoVo.Models.LogicaModel;
     using RenvoVo.Xamarin.ViewModel;
-    using RenvoVo.Xamarin.ViewModel.Eventos;
     using global::Newtonsoft.Json;
     using System.ComponentModel;
     using Syncfusion.XForms.Border;
@@ -37,7 +36,7 @@ namespace RenvoVo.Xamarin.View {
             EventoSelectedView = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ContentView>(this, "EventoSelectedView");
             ActivityIndicatorView = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ContentView>(this, "ActivityIndicatorView");
         }
-        EventosVS ViewModel;
+        EventosViewModel ViewModel;
         QuestionsEvents _eventosModel;
         QuestionClass _newQuestion;
         public EventosView()
