@@ -58,7 +58,7 @@ namespace RenvoVo.Xamarin.Droid
 
             // POST_NOTIFICATIONS is a runtime permission only from API 33. Earlier versions never
             // ask.
-            if ((int)Build.VERSION.SdkInt >= 33)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
             {
                 if (CheckSelfPermission(Manifest.Permission.PostNotifications) != Permission.Granted)
                 {
@@ -87,7 +87,7 @@ namespace RenvoVo.Xamarin.Droid
 
                     // A non-numeric value throws FormatException here. A null string converts to
                     // 0.
-                    if (intent.Extras.ContainsKey("IdMensaje")) { IdMensaje = (decimal)Convert.ToInt32(intent.Extras.GetString("IdMensaje")); }
+                    if (intent.Extras.ContainsKey("IdMensaje")) { IdMensaje = Convert.ToInt32(intent.Extras.GetString("IdMensaje")); }
                     if (intent.Extras.ContainsKey("TipoNotificacion")) { TipoNotificacion = intent.Extras.GetString("TipoNotificacion"); }
                     if (intent.Extras.ContainsKey("NumEmpleado")) { Num_Empleado = Convert.ToInt32(intent.Extras.GetString("NumEmpleado")); }
                     // The empty-string check avoids Convert.ToInt32 throwing on "". A missing or
