@@ -24,15 +24,13 @@ namespace RenvoVo.Xamarin.Droid
         public override void OnNewToken(string token)
         {
             base.OnNewToken(token);
-            string refreshedToken = token;
-            Log.Debug(TAG, "Refreshed token: " + refreshedToken);
-            this.SendRegistrationToServer(refreshedToken);
+            Log.Debug(TAG, "Refreshed token: " + token);
+            this.SendRegistrationToServer(token);
         }
 
         //Controlador cuando recibe la notificacion en dispositivo
         public override void OnMessageReceived(RemoteMessage message)
         {
-            var notification = message.GetNotification();
             var data = message.Data;
             // Only the data payload is used. "Title" and "Body" must be present, or the dictionary
             // indexer throws.
@@ -88,7 +86,7 @@ namespace RenvoVo.Xamarin.Droid
             }
 
             ConsultasWebService consultasWebService = new ConsultasWebService();
-            ResponseClient responseClient = await consultasWebService.PostNotificacionRecibida((int)NIP, IdMensaje);
+            await consultasWebService.PostNotificacionRecibida((int)NIP, IdMensaje);
         }
     }
 }

@@ -67,11 +67,10 @@ namespace RenvoVo.Xamarin.Droid
                 var status = await CrossPermissions.Current.CheckPermissionStatusAsync<PhonePermission>();
                 if (status != PermissionStatus.Granted)
                 {
-                    var status2 = await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Plugin.Permissions.Abstractions.Permission.Phone);
-                    var status3 = await CrossPermissions.Current.RequestPermissionAsync<PhonePermission>();
+                    await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Plugin.Permissions.Abstractions.Permission.Phone);
                     // The request result replaces the checked status, so the final answer reflects
                     // the user's choice.
-                    status = status3;
+                    status = await CrossPermissions.Current.RequestPermissionAsync<PhonePermission>();
                 }
                 if (status == PermissionStatus.Granted)
                 {
@@ -115,9 +114,8 @@ namespace RenvoVo.Xamarin.Droid
                 var status = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
                 if (status != PermissionStatus.Granted)
                 {
-                    var status2 = await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Plugin.Permissions.Abstractions.Permission.Storage);
-                    var status3 = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
-                    status = status3;
+                    await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Plugin.Permissions.Abstractions.Permission.Storage);
+                    status = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
                 }
                 if (status == PermissionStatus.Granted)
                 {
@@ -158,9 +156,8 @@ namespace RenvoVo.Xamarin.Droid
                 var status = await CrossPermissions.Current.CheckPermissionStatusAsync<CameraPermission>();
                 if (status != PermissionStatus.Granted)
                 {
-                    var status2 = await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Plugin.Permissions.Abstractions.Permission.Camera);
-                    var status3 = await CrossPermissions.Current.RequestPermissionAsync<CameraPermission>();
-                    status = status3;
+                    await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Plugin.Permissions.Abstractions.Permission.Camera);
+                    status = await CrossPermissions.Current.RequestPermissionAsync<CameraPermission>();
                 }
                 if (status == PermissionStatus.Granted)
                 {

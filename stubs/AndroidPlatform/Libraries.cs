@@ -33,13 +33,10 @@ namespace Firebase.Messaging
 {
     public class RemoteMessage
     {
-        public class Notification { }
-
         public RemoteMessage(string messageId, IDictionary<string, string> data) { MessageId = messageId; Data = data; }
 
         public string MessageId { get; }
         public IDictionary<string, string> Data { get; }
-        public Notification GetNotification() => null;
     }
 
     public class FirebaseMessagingService : Service
